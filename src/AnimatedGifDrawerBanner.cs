@@ -1,0 +1,47 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The custom promo banner: shows the image of the banner CustomAdsHandlar picked; a click opens
+/// its link.
+/// </summary>
+public class AnimatedGifDrawerBanner : MonoBehaviour
+{
+    private static AnimatedGifDrawerBanner instance;
+
+    public UITexture texture;
+
+    private void Awake()
+    {
+        instance = this;
+        CustomAdsHandlar.adBanner = gameObject;
+        // Hidden until CustomAdsHandlar.ShowBanner activates it.
+        gameObject.SetActive(false);
+    }
+
+    public static void OnLoadBanner(string url)
+    {
+        if (instance == null)
+            return;
+        string imageUrl = (string)CustomAdsHandlar.bannerUrls[url];
+        instance.StopAllCoroutines();
+        instance.StartCoroutine(instance.LoadImage(imageUrl));
+    }
+
+    private IEnumerator LoadImage(string imageUrl)
+    {
+        WWW www = new WWW(imageUrl);
+        yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.LogWarning(www.error);
+            yield break;
+        }
+        texture.mainTexture = www.texture;
+    }
+
+    private void OnClick()
+    {
+        Application.OpenURL(CustomAdsHandlar.bannerUrl);
+    }
+}

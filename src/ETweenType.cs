@@ -1,0 +1,6 @@
+public enum ETweenType
+{
+    elemet_win,
+    window_show,
+    window_hide
+}
