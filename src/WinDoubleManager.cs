@@ -234,7 +234,7 @@ public class WinDoubleManager : UISprite
     private void on_end_set_win_text()
     {
         //если сыгррал меньше 3м pаз и выиграл то можно продолжить игру
-        if (blink_value && clk <= 3)
+        if (blink_value && clk < 3)
         {
             if (!game_over)
             {

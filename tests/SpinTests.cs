@@ -71,7 +71,7 @@ public class SpinTests
         Assert.True(SlotScene.Find("spin").GetComponent<Collider>().enabled);
     }
 
-    static List<int> LinesInView(float seconds)
+    internal static List<int> LinesInView(float seconds)
     {
         var seen = new List<int>();
         for (float t = 0; t < seconds; t += Engine.FrameTime)
