@@ -39,7 +39,8 @@ public static class SlotScene
         BuildAds(root);
         BuildWindowPrefabs();
         root.SetActive(true);
-        Engine.Frame();
+        // The first frames: Start, the first fill, the ad networks' loads and the fetches at start.
+        Engine.Run(0.1f);
     }
 
     static void BuildSlot(GameObject root)

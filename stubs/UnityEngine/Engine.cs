@@ -18,12 +18,14 @@ namespace UnityEngine
         static readonly List<Action> nextFrame = new List<Action>();
         static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
         static double now;
+        static int frameCount;
 
         class Routine
         {
             public MonoBehaviour owner;
             public Stack<IEnumerator> stack = new Stack<IEnumerator>();
             public double resumeAt;
+            public int frame;
             public Coroutine waitFor;
             public Coroutine handle = new Coroutine();
         }
@@ -57,6 +59,7 @@ namespace UnityEngine
         public static void Frame()
         {
             now += FrameTime;
+            frameCount++;
             Time.time = Time.realtimeSinceStartup = (float)now;
             Time.deltaTime = FrameTime;
             Action[] actions = nextFrame.ToArray();
@@ -76,7 +79,7 @@ namespace UnityEngine
             foreach (Routine r in routines.ToArray())
             {
                 if (r.owner.destroyed || !r.owner.gameObject.activeInHierarchy) { routines.Remove(r); r.handle.done = true; continue; }
-                if (now + 1e-6 < r.resumeAt || (r.waitFor != null && !r.waitFor.done)) continue;
+                if (r.frame == frameCount || now + 1e-6 < r.resumeAt || (r.waitFor != null && !r.waitFor.done)) continue;
                 if (!Step(r)) routines.Remove(r);
             }
 
@@ -121,6 +124,7 @@ namespace UnityEngine
         {
             r.waitFor = null;
             r.resumeAt = now;
+            r.frame = frameCount;
             while (r.stack.Count > 0)
             {
                 IEnumerator top = r.stack.Peek();
