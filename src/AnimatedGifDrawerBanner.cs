@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The custom promo banner: shows the image of the banner CustomAdsHandlar picked; a click opens
-/// its link.
+/// its link. AnimatedGifDrawerInterstitial shares its image loading.
 /// </summary>
 public class AnimatedGifDrawerBanner : MonoBehaviour
 {
@@ -11,7 +11,7 @@ public class AnimatedGifDrawerBanner : MonoBehaviour
 
     public UITexture texture;
 
-    private void Awake()
+    protected virtual void Awake()
     {
         instance = this;
         CustomAdsHandlar.adBanner = gameObject;
@@ -21,11 +21,14 @@ public class AnimatedGifDrawerBanner : MonoBehaviour
 
     public static void OnLoadBanner(string url)
     {
-        if (instance == null)
-            return;
-        string imageUrl = (string)CustomAdsHandlar.bannerUrls[url];
-        instance.StopAllCoroutines();
-        instance.StartCoroutine(instance.LoadImage(imageUrl));
+        if (instance != null)
+            instance.Load((string)CustomAdsHandlar.bannerUrls[url]);
+    }
+
+    protected void Load(string imageUrl)
+    {
+        StopAllCoroutines();
+        StartCoroutine(LoadImage(imageUrl));
     }
 
     private IEnumerator LoadImage(string imageUrl)
@@ -40,7 +43,7 @@ public class AnimatedGifDrawerBanner : MonoBehaviour
         texture.mainTexture = www.texture;
     }
 
-    private void OnClick()
+    protected virtual void OnClick()
     {
         Application.OpenURL(CustomAdsHandlar.bannerUrl);
     }

@@ -1,17 +1,14 @@
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
 /// The custom promo interstitial: shows the image of the interstitial CustomAdsHandlar picked; a
 /// click opens its link and the close button hides it.
 /// </summary>
-public class AnimatedGifDrawerInterstitial : MonoBehaviour
+public class AnimatedGifDrawerInterstitial : AnimatedGifDrawerBanner
 {
     private static AnimatedGifDrawerInterstitial instance;
 
-    public UITexture texture;
-
-    private void Awake()
+    protected override void Awake()
     {
         instance = this;
         CustomAdsHandlar.adInterstitial = gameObject;
@@ -21,26 +18,11 @@ public class AnimatedGifDrawerInterstitial : MonoBehaviour
 
     public static void OnLoadInterstitial(string url)
     {
-        if (instance == null)
-            return;
-        string imageUrl = (string)CustomAdsHandlar.interstitialUrls[url];
-        instance.StopAllCoroutines();
-        instance.StartCoroutine(instance.LoadImage(imageUrl));
+        if (instance != null)
+            instance.Load((string)CustomAdsHandlar.interstitialUrls[url]);
     }
 
-    private IEnumerator LoadImage(string imageUrl)
-    {
-        WWW www = new WWW(imageUrl);
-        yield return www;
-        if (!string.IsNullOrEmpty(www.error))
-        {
-            Debug.LogWarning(www.error);
-            yield break;
-        }
-        texture.mainTexture = www.texture;
-    }
-
-    private void OnClick()
+    protected override void OnClick()
     {
         Application.OpenURL(CustomAdsHandlar.interstitialUrl);
     }

@@ -38,6 +38,9 @@ public class CustomAdsHandlar : MonoBehaviour {
 		keyColl.CopyTo(urlKeys, 0);
 
 		adInterstitial.SetActive (true);
+		// Auto spin stops behind the ad on every path; HideInterstitial restores it.
+		SpinCounter.saveAutoMode = UISpinButton.AutoMode;
+		UISpinButton.AutoMode = false;
 		interstitialUrl = urlKeys[UnityEngine.Random.Range(0,urlKeys.Length)];
 		AnimatedGifDrawerInterstitial.OnLoadInterstitial (interstitialUrl);
 	
@@ -58,6 +61,17 @@ public class CustomAdsHandlar : MonoBehaviour {
 	public static string jsonUrl = "https://www.ads-config.example/promo.json";
 	public static bool active;
 	static bool startDownLoadGifs;
+
+	// Fetches the promo list at start; on a network error nothing is read.
+	IEnumerator Start(){
+		WWW www = new WWW(jsonUrl);
+		yield return www;
+		if(!string.IsNullOrEmpty(www.error)){
+			Debug.Log(www.error);
+			yield break;
+		}
+		readJson(www.text);
+	}
 
 	public static bool readJson(string text){
 		JSON jData = new JSON(text); 

@@ -9,7 +9,8 @@ public static class SpinCounter
     private const string SPINS_SINCE_AD = "spins_since_ad";
 
     /// <summary>
-    /// Auto mode as it was before the custom interstitial stopped it; HideInterstitial restores it.
+    /// Auto mode as it was before CustomAdsHandlar.ShowInterstitial stopped it; HideInterstitial
+    /// restores it.
     /// </summary>
     public static bool saveAutoMode;
 
@@ -32,14 +33,8 @@ public static class SpinCounter
             return;
 
         if (CustomAdsHandlar.active)
-        {
-            saveAutoMode = UISpinButton.AutoMode;
-            UISpinButton.AutoMode = false;
             CustomAdsHandlar.ShowInterstitial();
-        }
         else
-        {
             GoogleAdsHandler.ShowInterstitial();
-        }
     }
 }
