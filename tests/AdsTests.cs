@@ -166,4 +166,20 @@ public class AdsTests
         Assert.InRange(picks.Count(a => a == A.Chartboost), chartboost * 3 - 120, chartboost * 3 + 120);
         Assert.Equal(3000, picks.Count(a => a == A.Admob || a == A.Applovin || a == A.Chartboost));
     }
+
+    [Fact]
+    public void AFetchErrorLeavesTheCachedSettings()
+    {
+        SlotScene.Build(1);
+        string served = Path.Combine(AppContext.BaseDirectory, "servers", "otherapps.adserver.example");
+        Directory.Move(served, served + ".down");
+        try
+        {
+            PlayerPrefs.SetInt("daily_rewarded_limit", 7);
+            PlayerPrefs.SetString("avalible_rewarded_time", DateTime.Now.AddMinutes(-1).ToBinary().ToString());
+            Engine.Run(0.2f);
+            Assert.Equal((7, 3), (PlayerPrefs.GetInt("daily_rewarded_limit"), AdsManager.limitPerDay));
+        }
+        finally { Directory.Move(served + ".down", served); }
+    }
 }
