@@ -27,11 +27,16 @@ public class ControlsTests
         Assert.Equal(("SPIN", "HOLD FOR AUTO"), (Text("spin_label"), Text("hold_label")));
     }
 
-    [Fact]
-    public void AutoSpinsChainAndKeepTheBetAndLinesButtonsLocked()
+    static void SpinLostInAutoMode()
     {
         SpinTests.SpinUntil(r => r.CalculateWonResult() == 0 && r.CheckExtraMark().Where(p => p.Key != EExtraMarkType.mark).All(p => p.Value < 2),
             () => UISpinButton.AutoMode = true);
+    }
+
+    [Fact]
+    public void AutoSpinsChainAndKeepTheBetAndLinesButtonsLocked()
+    {
+        SpinLostInAutoMode();
         float coins = World.player.get_monets();
         Engine.Run(2.5f);
         Assert.False(UISlotController.isPlaying);
@@ -44,8 +49,7 @@ public class ControlsTests
     [Fact]
     public void TurningAutoOffDuringTheWaitEndsTheChain()
     {
-        SpinTests.SpinUntil(r => r.CalculateWonResult() == 0 && r.CheckExtraMark().Where(p => p.Key != EExtraMarkType.mark).All(p => p.Value < 2),
-            () => UISpinButton.AutoMode = true);
+        SpinLostInAutoMode();
         Engine.Run(2.5f);
         Assert.True(SlotScene.Press("spin_hold"));
         Assert.False(UISpinButton.AutoMode);
