@@ -293,6 +293,12 @@ public static class SlotScene
         return true;
     }
 
+    /// <summary>The slot's model, which the screen draws the pay lines from (the controller keeps it private).</summary>
+    public static SlotModel Model()
+    {
+        return (SlotModel)typeof(UISlotController).GetField("m_slot", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(slot);
+    }
+
     public static string Screen()
     {
         var text = new StringBuilder();
@@ -301,7 +307,7 @@ public static class SlotScene
         for (int row = 0; row < 3; row++)
             text.AppendLine("reels  " + string.Join(" ", slot.barabans.Select(b => b.GetSpritesResult().Count > row
                 ? b.GetSpritesResult()[row].GetComponent<UISprite>().spriteName.PadRight(8) : "").ToArray()));
-        SlotModel model = slot == null ? null : (SlotModel)typeof(UISlotController).GetField("m_slot", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(slot);
+        SlotModel model = Model();
         if (model != null && model.lines_info != null)
         {
             IEnumerable<int> shown = model.lines_info.Skip(1).Where(l => l.shown_at >= 0 && Time.time - l.shown_at < 0.6f).Select(l => l.id);

@@ -9,7 +9,7 @@ public class SpinTests
 {
     internal static SlotModel Model()
     {
-        return (SlotModel)typeof(UISlotController).GetField("m_slot", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SlotScene.slot);
+        return SlotScene.Model();
     }
 
     /// <summary>Builds the scene with seed after seed and clicks spin until the drawn result fits.</summary>
