@@ -64,9 +64,7 @@ public class Player
         total_bets += bet;
         bets_count++;
     }
-    public float get_total_bets() { return total_bets; }
     public void update_total_wins(float win) { total_wins += win; }
-    public float get_total_wins() { return total_wins; }
 
     public float get_last_bet() { return last_bet; }
     public void set_last_bet(float bet)

@@ -8,14 +8,11 @@ public class Window_BuyCoins : WindowBase
 {
     public UIButton buttonWatchVideo;
 
-    bool isWatchForVideo;
-
     public bool IsWatchForVideo
     {
-        get { return isWatchForVideo; }
+        get { return buttonWatchVideo.GetComponent<BoxCollider>().enabled; }
         set
         {
-            isWatchForVideo = value;
             buttonWatchVideo.GetComponent<BoxCollider>().enabled = value;
             buttonWatchVideo.SetState(value ? UIButtonColor.State.Normal : UIButtonColor.State.Disabled, true);
         }

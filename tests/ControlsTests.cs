@@ -4,7 +4,7 @@ using Xunit;
 
 public class ControlsTests
 {
-    static string Text(string name)
+    internal static string Text(string name)
     {
         GameObject go = SlotScene.Find(name);
         UILabel label = go.GetComponent<UILabel>();
@@ -118,8 +118,8 @@ public class ControlsTests
         SlotScene.Click("lines_min");
         SlotScene.Click("lines_minus");
         Assert.Equal("9/9", Text("lines_label"));
-        Assert.All(SpinTests.Model().lines_info.Skip(1).Take(9), l => Assert.Equal(Time.time, l.shown_at));
-        Assert.True(SpinTests.Model().lines_info[10].shown_at < 0f);
+        Assert.All(SlotScene.Model().lines_info.Skip(1).Take(9), l => Assert.Equal(Time.time, l.shown_at));
+        Assert.True(SlotScene.Model().lines_info[10].shown_at < 0f);
         SlotScene.Click("lines_min");
         Assert.Equal("1/9", Text("lines_label"));
     }

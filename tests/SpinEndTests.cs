@@ -8,7 +8,6 @@ using Xunit;
 public class SpinEndTests
 {
     static int Count(SpinResult r, EExtraMarkType type) { return r.CheckExtraMark().GetValueOrDefault(type); }
-    static string Text(string name) { return SlotScene.Find(name).GetComponent<UILabel>().text; }
     static bool Plain(SpinResult r) { return Count(r, EExtraMarkType.scatter) < 3 && Count(r, EExtraMarkType.bonus) < 2; }
 
     [Fact]
@@ -18,18 +17,18 @@ public class SpinEndTests
             () => World.player.update_extra_scatter_count(3));
         Engine.Run(2.4f);
         Assert.Equal(EGameWindow.wnd_free_spin_animation, WindowManager.current_window.type);
-        Assert.All(SpinTests.Model().GetSpinResult().GetMarksByType(EExtraMarkType.scatter, SlotScene.slot), s => Assert.NotNull(s.GetComponent<TweenMark>()));
+        Assert.All(SlotScene.Model().GetSpinResult().GetMarksByType(EExtraMarkType.scatter, SlotScene.slot), s => Assert.NotNull(s.GetComponent<TweenMark>()));
         Engine.Run(0.6f);
         SlotScene.Click("close");
         Engine.Run(1f);
-        Assert.Equal(("free:10", 75f), (Text("hold_spin_label"), SlotScene.Find("free_spins_panel").transform.localPosition.y));
+        Assert.Equal(("free:10", 75f), (ControlsTests.Text("hold_spin_label"), SlotScene.Find("free_spins_panel").transform.localPosition.y));
         Assert.Equal(SoundManager.FREE_SPINS_MUSIC, SoundManager.music);
         float coins = World.player.get_monets();
         World.player.set_free_spins_count(1);
         SlotScene.Click("spin");
         Assert.Equal(coins, World.player.get_monets());
         Engine.Run(6f);
-        Assert.Equal((0, "SPIN", 0f), (World.player.get_free_spins_count(), Text("hold_spin_label"), SlotScene.Find("free_spins_panel").transform.localPosition.y));
+        Assert.Equal((0, "SPIN", 0f), (World.player.get_free_spins_count(), ControlsTests.Text("hold_spin_label"), SlotScene.Find("free_spins_panel").transform.localPosition.y));
         Assert.Equal(SoundManager.MAIN_MUSIC, SoundManager.music);
     }
 
@@ -61,7 +60,7 @@ public class SpinEndTests
             Engine.Run(7f);
             SlotScene.Click("close");
             Engine.Run(1f);
-            wilds += SpinTests.Model().GetSpinResult().GetMarksByType(EExtraMarkType.wild, SlotScene.slot).Count;
+            wilds += SlotScene.Model().GetSpinResult().GetMarksByType(EExtraMarkType.wild, SlotScene.slot).Count;
         }
         Assert.Equal(0, World.player.get_extra_wild_count());
         Assert.True(wilds >= 8, "wilds " + wilds);
@@ -90,7 +89,7 @@ public class SpinEndTests
         Engine.Run(3f);
         Assert.Equal((5, 0f, 0, 80f), (World.player.get_level(), World.player.get_experience(), World.player.num_bets(), World.player.get_monets()));
         Assert.Equal((GameData.max_bet(5), GameData.max_lines(5)), (World.player.get_last_bet(), World.player.get_last_bet_lines()));
-        Assert.Equal(("2", "20/20"), (Text("bet_label"), Text("lines_label")));
+        Assert.Equal(("2", "20/20"), (ControlsTests.Text("bet_label"), ControlsTests.Text("lines_label")));
         Assert.Equal(EGameWindow.wnd_level_up, WindowManager.current_window.type);
         SlotScene.Click("close");
         Engine.Run(1f);
@@ -101,12 +100,12 @@ public class SpinEndTests
     public void TheBoostMultipliesOneWinAndItsLabelAnimatesAway()
     {
         SpinTests.SpinUntil(r => Plain(r) && r.CalculateWonResult() > 0, () => World.player.set_boost_counter(2));
-        Assert.Equal("X2", Text("boost_label"));
-        float win = SpinTests.Model().GetSpinResult().CalculateWonResult();
+        Assert.Equal("X2", ControlsTests.Text("boost_label"));
+        float win = SlotScene.Model().GetSpinResult().CalculateWonResult();
         Engine.Run(4f);
         Assert.Equal(100f - 0.45f + 2 * win, World.player.get_monets(), 3);
         Assert.Equal(0, World.player.get_boost_counter());
-        Assert.Equal("", Text("boost_label"));
+        Assert.Equal("", ControlsTests.Text("boost_label"));
     }
 
     [Theory]
@@ -116,7 +115,7 @@ public class SpinEndTests
     {
         SpinTests.SpinUntil(r => Plain(r) && (r.CalculateWonResult() > 0) == won,
             () => { World.player.set_free_spins_count(1); World.player.set_boost_counter(2); });
-        float win = SpinTests.Model().GetSpinResult().CalculateWonResult();
+        float win = SlotScene.Model().GetSpinResult().CalculateWonResult();
         Engine.Run(3f);
         Assert.Equal(100f + win * 3 * 2, World.player.get_monets(), 3);
         Assert.Equal((0, won ? 0 : 2), (World.player.get_free_spins_count(), World.player.get_boost_counter()));
@@ -129,7 +128,7 @@ public class SpinEndTests
     public void TheDoubleGameDoublesUpToThreeTimesAndALossTakesTheWin()
     {
         SpinTests.SpinUntil(r => Plain(r) && r.CalculateWonResult() > 0);
-        float win = SpinTests.Model().GetSpinResult().CalculateWonResult();
+        float win = SlotScene.Model().GetSpinResult().CalculateWonResult();
         Engine.Run(3f);
         for (int i = 1; i <= 3; i++)
         {
@@ -137,7 +136,7 @@ public class SpinEndTests
             Assert.True(SlotScene.Click("double"));
             Engine.Run(0.7f);
             Assert.Equal(100f - 0.45f + win * (1 << i), World.player.get_monets(), 3);
-            Assert.Equal(string.Format("{0:0.##}", win * (1 << i)), Text("win_label"));
+            Assert.Equal(string.Format("{0:0.##}", win * (1 << i)), ControlsTests.Text("win_label"));
         }
         Assert.False(SlotScene.Click("double"));
     }
@@ -151,7 +150,7 @@ public class SpinEndTests
         Assert.True(SlotScene.Click("double"));
         Engine.Run(0.7f);
         Assert.Equal(100f - 0.45f, World.player.get_monets(), 3);
-        Assert.Equal("0", Text("win_label"));
+        Assert.Equal("0", ControlsTests.Text("win_label"));
         Assert.Empty(SpinTests.LinesInView(1f));
         Assert.False(SlotScene.Click("double"));
     }

@@ -7,11 +7,6 @@ using Xunit;
 
 public class SpinTests
 {
-    internal static SlotModel Model()
-    {
-        return SlotScene.Model();
-    }
-
     /// <summary>Builds the scene with seed after seed and clicks spin until the drawn result fits.</summary>
     internal static void SpinUntil(Func<SpinResult, bool> fits, Action before = null)
     {
@@ -20,7 +15,7 @@ public class SpinTests
             SlotScene.Build(seed);
             if (before != null) before();
             SlotScene.Click("spin");
-            if (fits(Model().GetSpinResult()))
+            if (fits(SlotScene.Model().GetSpinResult()))
                 return;
         }
         throw new Exception("no seed fits");
@@ -32,7 +27,7 @@ public class SpinTests
     public void ASpinTakesTheBetStopsTheReelsInOrderAndPaysTheWin()
     {
         SpinUntil(r => Win(r) > 0);
-        float win = Win(Model().GetSpinResult());
+        float win = Win(SlotScene.Model().GetSpinResult());
         var stops = new List<int>();
         UIBaraban.EventBaraban record = b => stops.Add(b.id);
         UIBaraban.OnBarababanStop += record;
@@ -77,7 +72,7 @@ public class SpinTests
         for (float t = 0; t < seconds; t += Engine.FrameTime)
         {
             Engine.Frame();
-            foreach (LineInfo line in Model().lines_info.Skip(1).Where(l => l.shown_at == Time.time))
+            foreach (LineInfo line in SlotScene.Model().lines_info.Skip(1).Where(l => l.shown_at == Time.time))
                 seen.Add(line.id);
         }
         return seen;
@@ -87,12 +82,12 @@ public class SpinTests
     public void WonLinesAnimateOneAtATimeAndLoopInManualMode()
     {
         SpinUntil(r => Win(r) > 0 && r.GetWonLines().Count >= 2 && r.CheckExtraMark().GetValueOrDefault(EExtraMarkType.bonus) < 2);
-        List<int> won = Model().GetSpinResult().GetWonLines().Select(w => w.line_id).ToList();
+        List<int> won = SlotScene.Model().GetSpinResult().GetWonLines().Select(w => w.line_id).ToList();
         Engine.Run(2f);
         List<int> seen = LinesInView(0.6f * won.Count * 2 + 0.6f);
         Assert.Equal(won.Concat(won), seen.Take(won.Count * 2));
-        SpinResult.WonLineInfo first = Model().GetSpinResult().GetWonLines()[0];
-        Assert.NotNull(SlotScene.slot.barabans[0].GetSpritesResult()[Model().lines_info[first.line_id].rows[0]].GetComponent<TweenMark>());
+        SpinResult.WonLineInfo first = SlotScene.Model().GetSpinResult().GetWonLines()[0];
+        Assert.NotNull(SlotScene.slot.barabans[0].GetSpritesResult()[SlotScene.Model().lines_info[first.line_id].rows[0]].GetComponent<TweenMark>());
     }
 
     [Fact]
@@ -100,7 +95,7 @@ public class SpinTests
     {
         SpinUntil(r => Win(r) > 0 && r.GetWonLines().Count >= 2 && r.CheckExtraMark().GetValueOrDefault(EExtraMarkType.bonus) < 2,
             () => UISpinButton.AutoMode = true);
-        List<int> won = Model().GetSpinResult().GetWonLines().Select(w => w.line_id).ToList();
+        List<int> won = SlotScene.Model().GetSpinResult().GetWonLines().Select(w => w.line_id).ToList();
         Engine.Run(2.15f);
         Assert.Equal(won, LinesInView(0.4f));
         Engine.Run(0.2f);
@@ -128,7 +123,7 @@ public class SpinTests
     [Fact]
     public void AWinAtTheFeedbackRatioShowsAClipNameThatRisesHoldsAndFades()
     {
-        SpinUntil(r => Win(r) / 0.45f >= Model().feedback && Win(r) / 0.45f < Model().bigwin);
+        SpinUntil(r => Win(r) / 0.45f >= SlotScene.Model().feedback && Win(r) / 0.45f < SlotScene.Model().bigwin);
         GameObject label = SlotScene.slot.feedbackLabel.gameObject;
         Vector3 start = label.transform.localPosition;
         Engine.Run(2.3f);
@@ -158,7 +153,7 @@ public class SpinTests
             grid[reel, 1] = marks[middle[reel]];
             grid[reel, 2] = S;
         }
-        return new SpinResult(Model(), grid, 0.5f, lines).CalculateWonResult();
+        return new SpinResult(SlotScene.Model(), grid, 0.5f, lines).CalculateWonResult();
     }
 
     [Theory]

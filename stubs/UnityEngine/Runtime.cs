@@ -98,8 +98,9 @@ namespace UnityEngine
 
     public class AnimationCurve
     {
+        /// <summary>In time order, as Unity keeps them.</summary>
         public Keyframe[] keys;
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys.OrderBy(k => k.time).ToArray(); }
         public int length { get { return keys.Length; } }
         public Keyframe this[int index] { get { return keys[index]; } }
 
@@ -107,15 +108,14 @@ namespace UnityEngine
         public float Evaluate(float time)
         {
             if (keys.Length == 0) return 0f;
-            Keyframe[] sorted = keys.OrderBy(k => k.time).ToArray();
-            if (time <= sorted[0].time) return sorted[0].value;
-            for (int i = 1; i < sorted.Length; i++)
-                if (time <= sorted[i].time)
+            if (time <= keys[0].time) return keys[0].value;
+            for (int i = 1; i < keys.Length; i++)
+                if (time <= keys[i].time)
                 {
-                    Keyframe a = sorted[i - 1], b = sorted[i];
+                    Keyframe a = keys[i - 1], b = keys[i];
                     return a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time);
                 }
-            return sorted[sorted.Length - 1].value;
+            return keys[keys.Length - 1].value;
         }
     }
 
