@@ -68,6 +68,7 @@ public class AdsManager : MonoBehaviour {
 		// Cached server values from the last successful fetch; the defaults apply until the first
 		// fetch succeeds.
 		interstitialOnOpen = PlayerPrefs.GetInt (INTERSTITIAL_ON_OPEN, 0) == 1;
+		lobbyInterstitial = PlayerPrefs.GetInt (LOBBY_INTERSTITIAL, 0);
 		lobbyInterstitialChance = PlayerPrefs.GetInt (LOBBY_INTERSTITIAL_CHANCE, 100);
 		limitPerDay = PlayerPrefs.GetInt (DAILY_REWARDED_LIMIT, 10);
 
@@ -152,8 +153,8 @@ public class AdsManager : MonoBehaviour {
 		Chartboost.didCacheInterstitial -= onCacheInterstitial;
 		Chartboost.didDismissInterstitial -= onDismissInterstitial;
 		
-		// Only the latest interstitial's handlers are removed; earlier instances replaced in
-		// RequestInterstitial keep theirs.
+		// Only the latest interstitial's handlers are removed; earlier instances are destroyed in
+		// HandleAdClosed.
 		adMobInterstitial.AdClosed -= HandleAdClosed;
 		adMobInterstitial.AdLoaded -= HandleAdLoaded;
 	}
@@ -200,6 +201,7 @@ public class AdsManager : MonoBehaviour {
 	public void HandleAdClosed(object sender, EventArgs args)
 	{
 		print("HandleAdClosed event received");
+		adMobInterstitial.Destroy();
 		RequestInterstitial();
 	}
 	

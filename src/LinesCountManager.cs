@@ -6,7 +6,7 @@ public class LinesCountManager : MonoBehaviour
 
     public static LinesCountManager instance;
     /// <summary>
-    /// The level last shown. It starts at 1.
+    /// The level last shown. Start sets it to the player's level.
     /// </summary>
     int player_level = 1;
 
@@ -17,6 +17,7 @@ public class LinesCountManager : MonoBehaviour
 
     void Start()
     {
+        player_level = World.player.get_level();
         SetLinesCountContent();
 
         Player.onLevelUpdated += OnLevelUp;

@@ -60,7 +60,8 @@ public class SpinButtonManager : MonoBehaviour {
             // Zeroing pressBegin before the release spin keeps Update from also starting auto mode
             // in the same frame.
             pressBegin = 0f;
-            SendSpin();
+            if (isPressed)
+                SendSpin();
         }
 
         isPressed = pressed;

@@ -147,7 +147,7 @@ public class WindowBase : MonoBehaviour
 
         if (backgound_shadow != null)
         {
-            TweenAlpha.Begin(backgound_shadow.gameObject, 0.3f, get_shadow_alfa());
+            TweenAlpha.Begin(backgound_shadow.gameObject, 0.3f, 0f);
         }
 
         if (window != null)

@@ -41,12 +41,13 @@ public class AdsTests
 
         // The next start on the same day: no fetch, the cached values apply.
         PlayerPrefs.SetInt("daily_rewarded_limit", 7);
+        PlayerPrefs.SetInt("lobby_interstitial", 2);
         PlayerPrefs.SetString("rewarded_video_ads", "{\"vungle_rate\":100}");
         UnityEngine.Object.Destroy(SlotScene.Find("AdsManager"));
         Engine.Frame();
         new GameObject("AdsManager").AddComponent<AdsManager>();
         Engine.Run(0.5f);
-        Assert.Equal(7, AdsManager.limitPerDay);
+        Assert.Equal((7, 2), (AdsManager.limitPerDay, AdsManager.lobbyInterstitial));
         Assert.Contains("[ad] Vungle rewarded video", Shown(AdsManager.ShowRewardedVideo));
     }
 

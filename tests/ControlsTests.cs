@@ -53,6 +53,7 @@ public class ControlsTests
         Engine.Run(2.5f);
         Assert.True(SlotScene.Press("spin_hold"));
         Assert.False(UISpinButton.AutoMode);
+        SlotScene.Release("spin_hold");
         Engine.Run(2f);
         Assert.False(UISlotController.isPlaying);
     }
@@ -122,5 +123,15 @@ public class ControlsTests
         Assert.True(SlotScene.Model().lines_info[10].shown_at < 0f);
         SlotScene.Click("lines_min");
         Assert.Equal("1/9", Text("lines_label"));
+
+        // The screen starts again after a level-up: the label shows the stored lines.
+        World.player.update_level();
+        SlotScene.Click("lines_min");
+        GameObject lines_go = SlotScene.Find("lines_count");
+        UnityEngine.Object.Destroy(lines_go.GetComponent<LinesCountManager>());
+        Engine.Frame();
+        lines_go.AddComponent<LinesCountManager>().labelLinesCount = SlotScene.Find("lines_label").GetComponent<UILabel>();
+        Engine.Frame();
+        Assert.Equal("1/" + GameData.max_lines(2), Text("lines_label"));
     }
 }

@@ -56,6 +56,14 @@ namespace GoogleMobileAds.Api
                     AdClosed(this, EventArgs.Empty);
             });
         }
+
+        // Releases the ad: it shows and reports nothing more.
+        public void Destroy()
+        {
+            loaded = false;
+            AdLoaded = null;
+            AdClosed = null;
+        }
     }
 
     public class BannerView
