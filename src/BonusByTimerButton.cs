@@ -69,7 +69,7 @@ public class BonusByTimerButton : MonoBehaviour
 
     public void showPanel()
     {
-        (BonusPanel.transform.GetChild(0).GetComponent<UILabel>() as UILabel).text = World.player.get_if_double_bonuses_expire() ? World.player.get_bonus_coins().ToString() : (World.player.get_bonus_coins() * 2).ToString();
+        BonusPanel.transform.GetChild(0).GetComponent<UILabel>().text = World.player.get_if_double_bonuses_expire() ? World.player.get_bonus_coins().ToString() : (World.player.get_bonus_coins() * 2).ToString();
         TweenAlpha.Begin(BonusPanel.gameObject, 0.5F, 1f);
         TweenPosition tp = TweenPosition.Begin(coinsParticles, 0.5F, endPos.localPosition);
         // The panel stays visible 2 s before the particles move off and the coins are paid.

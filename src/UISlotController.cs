@@ -413,7 +413,7 @@ public class UISlotController : MonoBehaviour
             feedbackLabel.gameObject.SetActive(true);
 
             TweenAlpha ta = TweenAlpha.Begin(feedbackLabel.gameObject, 0.5F, 1f);
-            TweenAlpha.Begin((feedbackLabel.transform.GetChild(0)).gameObject, 0.5F, 0.5F);
+            TweenAlpha.Begin(feedbackLabel.transform.GetChild(0).gameObject, 0.5F, 0.5F);
             TweenPosition.Begin(feedbackLabel.gameObject, 0.5F, feedbackLabel.transform.localPosition + new Vector3(0f, 90f));
             TweenScale.Begin(feedbackLabel.gameObject, 0.5F, new Vector3(0.76f, 0.76f, 1));
             
@@ -442,7 +442,7 @@ public class UISlotController : MonoBehaviour
                 break;
             case 2:
                 ta = TweenAlpha.Begin(feedbackLabel.gameObject, 0.5F, 0f);
-                TweenAlpha.Begin((feedbackLabel.transform.GetChild(0)).gameObject, 0.5F, 0f);
+                TweenAlpha.Begin(feedbackLabel.transform.GetChild(0).gameObject, 0.5F, 0f);
                 TweenPosition.Begin(feedbackLabel.gameObject, 0.5F, feedbackLabel.transform.localPosition + new Vector3(0f, 90f));
                 TweenScale.Begin(feedbackLabel.gameObject, 0.5F, Vector3.one);
                 ta.eventReceiver = this.gameObject;
