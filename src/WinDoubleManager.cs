@@ -132,8 +132,7 @@ public class WinDoubleManager : UISprite
     private void start_blink_color()
     {
         // The starting colour is random, 0 or 1 each with about even chance.
-        int c = Random.Range(0, 2);
-        blink_value = c == 1 ? true : false;
+        blink_value = Random.Range(0, 2) == 1;
         set_double_color();
     }
 
@@ -161,10 +160,9 @@ public class WinDoubleManager : UISprite
     {
         clk++;
         stop();
-        int f = Random.Range(0, 100);
         // The result is a fresh 50% roll, independent of the colour shown at the click; the label
         // is then set to match it.
-        win = f < 50 ? true : false;
+        win = Random.Range(0, 100) < 50;
         blink_value = win;
         set_double_color();
         calc_result();
@@ -172,8 +170,7 @@ public class WinDoubleManager : UISprite
 
     private void calc_result()
     {
-        bool t = label_duoble.color == win_color ? true : false;
-        if (t)
+        if (label_duoble.color == win_color)
         {
             sart_won();
         }
