@@ -72,7 +72,7 @@ public class SpinButtonManager : MonoBehaviour {
 		// A zero pressBegin means "no press running"; with pressedTime 1, a hold that began at 3.0
 		// switches to auto once Time.time passes 4.0.
 		if (pressBegin != 0f && isPressed 
-            && (Time.time - pressBegin) > pressedTime &&  isPressed)
+            && (Time.time - pressBegin) > pressedTime)
         {
             UISlotController.instance.SetAutoSpinMode(true);
 			SendSpin();
