@@ -480,10 +480,8 @@ public class AdsManager : MonoBehaviour {
 	/// Fetches the ad settings; on a network error the cached values stay as they are.
 	/// </summary>
 	IEnumerator loadJson() {
-		string platform = string.Empty;
-		string package = string.Empty;
-		platform = "Android";
-		package = GameConfData.Instance.m_BundleAndroid;
+		string platform = "Android";
+		string package = GameConfData.Instance.m_BundleAndroid;
 		string url = "https://otherapps.adserver.example/ads2.json?platform="+platform+"&package="+package+"&ad_type=apps_list";
 		WWW www = new WWW(url);
 		yield return www;
