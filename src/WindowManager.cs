@@ -7,14 +7,8 @@ using UnityEngine;
 /// </summary>
 public static class WindowManager
 {
-    class QueuedWindow
-    {
-        public EGameWindow type;
-        public object init_params;
-    }
-
     static List<WindowData> open_windows = new List<WindowData>();
-    static List<QueuedWindow> show_list = new List<QueuedWindow>();
+    static List<WindowData> show_list = new List<WindowData>();
     static bool list_showing;
     static System.Action on_list_closed;
 
@@ -58,7 +52,7 @@ public static class WindowManager
 
     public static void add_window_to_show_list(EGameWindow type, object init_params = null)
     {
-        QueuedWindow queued = new QueuedWindow();
+        WindowData queued = new WindowData();
         queued.type = type;
         queued.init_params = init_params;
         show_list.Add(queued);
@@ -79,7 +73,7 @@ public static class WindowManager
     {
         while (show_list.Count > 0)
         {
-            QueuedWindow next = show_list[0];
+            WindowData next = show_list[0];
             show_list.RemoveAt(0);
             list_showing = true;
             if (show_window(next.type, next.init_params, on_list_window_closed) != null)
