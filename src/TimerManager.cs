@@ -10,18 +10,16 @@ public class TimerManager : MonoBehaviour
     public delegate void EventTimer(ETimer timer);
     public static event EventTimer OnTimerExpire;
 
-    bool raised;
-    DateTime raised_for;
+    DateTime? raised_for;
 
     void Update()
     {
         DateTime next = World.player.get_next_bonus_time();
-        if (raised && next == raised_for)
+        if (next == raised_for)
             return;
 
         if (DateTime.Now >= next)
         {
-            raised = true;
             raised_for = next;
             if (OnTimerExpire != null)
                 OnTimerExpire(ETimer.bonus);
