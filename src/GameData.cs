@@ -28,15 +28,17 @@ public static class GameData
     /// <summary>The next bet of the level; past the highest it wraps to the lowest.</summary>
     public static float next_bet(float bet, int level)
     {
+        int min = min_bet_index[row(level)], max = max_bet_index[row(level)];
         int next = bet_index(bet) + 1;
-        return bets[next > max_bet_index[row(level)] || next < min_bet_index[row(level)] ? min_bet_index[row(level)] : next];
+        return bets[next > max || next < min ? min : next];
     }
 
     /// <summary>The previous bet of the level; below the lowest it wraps to the highest.</summary>
     public static float previous_bet(float bet, int level)
     {
+        int min = min_bet_index[row(level)], max = max_bet_index[row(level)];
         int previous = bet_index(bet) - 1;
-        return bets[previous < min_bet_index[row(level)] || previous > max_bet_index[row(level)] ? max_bet_index[row(level)] : previous];
+        return bets[previous < min || previous > max ? max : previous];
     }
 
     static int bet_index(float bet)
