@@ -310,8 +310,8 @@ public static class SlotScene
         SlotModel model = Model();
         if (model != null && model.lines_info != null)
         {
-            IEnumerable<int> shown = model.lines_info.Skip(1).Where(l => l.shown_at >= 0 && Time.time - l.shown_at < 0.6f).Select(l => l.id);
-            if (shown.Any())
+            List<int> shown = model.lines_info.Skip(1).Where(l => l.shown_at >= 0 && Time.time - l.shown_at < 0.6f).Select(l => l.id).ToList();
+            if (shown.Count > 0)
                 text.AppendLine("lines  " + string.Join(" ", shown));
         }
         IEnumerable<string> labels = Engine.GameObjects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Component>())
